@@ -361,19 +361,10 @@ namespace Xonix
             get { return game.ActiveComponent == this; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         #endregion
-    }
-
-    /// <summary>
-    /// Position and Speed are in tile units, with speed given per second.
-    /// </summary>
-    public class Enemy
-    {
-        public Vector2 Position;
-        public Vector2 Speed;
     }
 }

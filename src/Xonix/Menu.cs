@@ -130,7 +130,7 @@ namespace Xonix
         {
             get { return 1; }
         }
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
@@ -138,7 +138,7 @@ namespace Xonix
             get { return (game.ActiveComponent == this); }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
 
         public event EventHandler ItemSelected;
     }

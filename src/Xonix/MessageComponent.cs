@@ -82,7 +82,7 @@ namespace Xonix
             get { return 1024; }
         }
 
-        public event EventHandler DrawOrderChanged;
+        public event EventHandler<EventArgs> DrawOrderChanged;
 
         public bool Visible
         {
@@ -94,6 +94,6 @@ namespace Xonix
             }
         }
 
-        public event EventHandler VisibleChanged;
+        public event EventHandler<EventArgs> VisibleChanged;
     }
 }

@@ -43,15 +43,15 @@ namespace Xonix
             this.Tiles = new TileInfo[width, height];
             searchMap = new int[width, height];
 
-            // Create the level outline (the border of the playing space is taken, the rest is free)
+            // Create the level outline (the border of the playing space belongs to nobody, the rest is free)
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
                 {
-                    // Only the outer ring starts Taken, so every flood fill is bounded by Taken
-                    // tiles and never indexes outside the grid.
+                    // Only the outer ring starts as Border, which blocks like Taken, so every flood
+                    // fill is bounded and never indexes outside the grid.
                     Tiles[x, y] = new TileInfo() { OwnerIndex = -1, 
-                        State = (x == 0 || y == 0 || x == width - 1 || y == height - 1 ? TileState.Taken : TileState.Free) };
+                        State = (x == 0 || y == 0 || x == width - 1 || y == height - 1 ? TileState.Border : TileState.Free) };
                 }
             }
 
@@ -280,7 +280,7 @@ namespace Xonix
 
         internal bool IsAccessible()
         {
-            // Free tiles and open lines can be entered and filled; only Taken tiles block.
+            // Free tiles and open lines can be entered and filled; only Border and Taken tiles block.
             return State == TileState.Free || State == TileState.InConstruction;
         }
     }

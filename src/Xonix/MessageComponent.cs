@@ -55,7 +55,13 @@ namespace Xonix
             // value never expires here.
             if (gameTime.TotalGameTime.TotalMilliseconds > CountDown && CountDown > 0)
                 CountDown = double.PositiveInfinity;
-            
+
+            // MonoGame keeps its list of visible components until one raises VisibleChanged, so it
+            // is raised every frame: each component's Visible is then read again, as the screens
+            // switch through ActiveComponent and this message through CountDown.
+            if (VisibleChanged != null)
+                VisibleChanged(this, EventArgs.Empty);
+
             base.Update(gameTime);
         }
 

@@ -95,19 +95,22 @@ namespace Xonix
                 // Show the image
                 spriteBatch.Draw(FullScreenOverlayImage, new Rectangle(100, 70, game.GraphicsDevice.Viewport.Width - 200, game.GraphicsDevice.Viewport.Height - 140), Color.White);
 
-                // Active handling -- stop showing image when necessary.
+                // Active handling -- stop showing image when necessary. The Enter or A press that
+                // opened it must be let go before a press closes it.
                 screenOverlay.Milliseconds += gameTime.ElapsedGameTime.Milliseconds;
                 if (screenOverlay.Milliseconds >= screenOverlay.TotalMilliseconds
-                    || gamePad.Buttons.Start == ButtonState.Pressed
+                    || screenOverlay.KeysReleased && (gamePad.Buttons.Start == ButtonState.Pressed
                     || gamePad.Buttons.A == ButtonState.Pressed
                     || gamePad.Buttons.B == ButtonState.Pressed
                     || gamePad.Buttons.X == ButtonState.Pressed
                     || gamePad.Buttons.Y == ButtonState.Pressed
-                    || keyboard.IsKeyDown(Keys.Enter))
+                    || keyboard.IsKeyDown(Keys.Enter)))
                 {
                     game.EnableMenu();
                     screenOverlay.Active = false;
                 }
+                if (gamePad.Buttons.A == ButtonState.Released && keyboard.IsKeyUp(Keys.Enter))
+                    screenOverlay.KeysReleased = true;
             }
             #endregion
 
@@ -170,6 +173,7 @@ namespace Xonix
         public void FullScreenOverlay()
         {
             screenOverlay.Milliseconds = 0;
+            screenOverlay.KeysReleased = false;
             screenOverlay.Active = true;
         }
 

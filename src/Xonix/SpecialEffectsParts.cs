@@ -9,10 +9,11 @@ namespace Xonix
         private const int EffectsCount = 5;
     }
 
-    // The help image: shown while Active, closed once Milliseconds reaches TotalMilliseconds.
+    // The help image: shown while Active, closed once Milliseconds reaches TotalMilliseconds or by
+    // a press once KeysReleased.
     internal class FullScreenOverlay
     {
-        public bool Active;
+        public bool Active, KeysReleased;
         public int Milliseconds;
         public int TotalMilliseconds = 20000;
     }

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Input;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Xonix.Tests
+{
+    // Runs XonixGame frame by frame as Program.Main's Run does, holding keys through MonoGame's own
+    // keyboard list.
+    sealed class Driver : IDisposable
+    {
+        public readonly XonixGame Game;
+
+        static List<Keys> HeldKeys =>
+            (List<Keys>)typeof(Keyboard).GetField("_keys", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        public Driver()
+        {
+            // A closed game leaves MonoGame's sound system marked as started: mark it unstarted so
+            // that this game opens OpenAL again.
+            var state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
+            state.SetValue(null, Enum.ToObject(state.FieldType, 0));
+            Game = new XonixGame();
+            Game.RunOneFrame();
+        }
+
+        public Menu Menu => Game.Components.OfType<Menu>().Single();
+        public LevelScreen Screen => Game.Components.OfType<LevelScreen>().Single();
+        public MessageComponent Message => Game.Components.OfType<MessageComponent>().Single();
+        public Level Level =>
+            (Level)typeof(LevelScreen).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Screen);
+
+        public void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) Game.RunOneFrame();
+        }
+
+        // Holds the keys for the frames given, then lets them go for one frame.
+        public void Hold(int frames, params Keys[] keys)
+        {
+            HeldKeys.AddRange(keys);
+            Frames(frames);
+            HeldKeys.RemoveAll(keys.Contains);
+            Frames(1);
+        }
+
+        public void Press(params Keys[] keys) => Hold(2, keys);
+
+        // Chooses "New game ..." then the item of the submenu for the player count.
+        public void StartGame(int players)
+        {
+            Press(Keys.Enter);
+            if (players == 2) Press(Keys.Down);
+            Press(Keys.Enter);
+        }
+
+        public void Dispose()
+        {
+            HeldKeys.Clear();
+            Game.Dispose();
+        }
+    }
+}

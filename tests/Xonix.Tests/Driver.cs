@@ -35,6 +35,16 @@ namespace Xonix.Tests
         public Level Level =>
             (Level)typeof(LevelScreen).GetField("level", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Screen);
 
+        // The components that MonoGame drew in the last frame.
+        public IEnumerable<object> Drawn
+        {
+            get
+            {
+                var drawables = typeof(Microsoft.Xna.Framework.Game).GetField("_drawables", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(Game);
+                return (IEnumerable<object>)drawables.GetType().GetField("_cachedFilteredItems", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(drawables);
+            }
+        }
+
         public void Frames(int count)
         {
             for (int i = 0; i < count; i++) Game.RunOneFrame();

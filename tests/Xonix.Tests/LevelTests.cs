@@ -25,6 +25,8 @@ namespace Xonix.Tests
         public void ArrowKeysLayALineThatTakesTheRegionWithoutAnEnemy()
         {
             using var d = Start(1, new Vector2(25.5f, 15.5f));
+            Assert.Contains(d.Screen, d.Drawn);
+            Assert.DoesNotContain(d.Menu, d.Drawn);
             d.Hold(20, Keys.Right);
             Assert.Equal(TileState.InConstruction, d.Level.Tiles[2, 10].State);
             d.Hold(90, Keys.Up);

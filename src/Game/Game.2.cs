@@ -49,6 +49,8 @@ namespace Game
 
         const int LENGTH = 28;
 
+        public Cells[] NullBasedArray;
+
         IEnumerator<Cells> IEnumerable<Cells>.GetEnumerator()
         {
             return ((IEnumerable<Cells>)NullBasedArray).GetEnumerator();
@@ -77,6 +79,10 @@ namespace Game
 
     public sealed partial class BallCordArray : IEnumerable<BallCords>
     {
+        const int UpperIndex = 10;
+
+        public BallCords[] NullBasedArray;
+
         public BallCordArray Clone()
         {
             var res = new BallCordArray();

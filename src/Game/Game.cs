@@ -36,6 +36,7 @@ namespace Game
         public static bool CircuitFlag;//Флаг пересечения игрока по закрытию цепи
         public static int BallCounter;//Уровень
         public static FieldArray Field;
+        public static BallCordArray Balls;
         public static int xCell;
         public static int yCell;
 

@@ -49,6 +49,8 @@ namespace Menu
 
         const int LENGTH = 6;
 
+        public string[] NullBasedArray;
+
         IEnumerator<string> IEnumerable<string>.GetEnumerator()
         {
             return ((IEnumerable<string>)NullBasedArray).GetEnumerator();

@@ -41,6 +41,8 @@ namespace Menu
 
         public static bool GameFlag;
 
+        public static ButtonCaptionArray Buttons;
+
         /// <summary>
         /// One-based index into Buttons: 1..5 are the main menu entries, 6 is the "Назад" button
         /// shown on the rules, scores and information screens.

@@ -43,7 +43,14 @@ namespace GraphABC
 
         public static void SetFontSize(int size) { _Font.NETFont = new Font(_Font.NETFont.FontFamily, size); }
 
-        public static void SetFontName(string name) { _Font.NETFont = new Font(name, _Font.NETFont.Size); }
+        /// <summary>
+        /// A font that is not installed leaves the current one: fontconfig would stand any font,
+        /// even a symbol font, in for it.
+        /// </summary>
+        public static void SetFontName(string name)
+        {
+            if (Array.Exists(FontFamily.Families, f => f.Name == name)) _Font.NETFont = new Font(name, _Font.NETFont.Size);
+        }
 
         public static void SetBrushColor(Color c) { CurrentSolidBrush.Color = c; }
 

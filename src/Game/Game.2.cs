@@ -79,7 +79,7 @@ namespace Game
 
     public sealed partial class BallCordArray : IEnumerable<BallCords>
     {
-        const int UpperIndex = 10;
+        public const int UpperIndex = 10;
 
         public BallCords[] NullBasedArray;
 

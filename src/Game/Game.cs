@@ -28,7 +28,7 @@ namespace Game
         public const int BallArea = 4;
         public const int RedBallLimit = 7;
 
-        public static bool exitFlag, escapeFlag, lossFlag;//Флаги выхода, esc, проигрыша
+        public static volatile bool exitFlag, escapeFlag, lossFlag;//Флаги выхода, esc, проигрыша
         public static int lives, Score, AreaCounter;//Жизни, счет, площадь
         public static string Name = "";
         public static int PlayerY, PlayerX, MoveDirection;//Координаты игрока, перемещение
@@ -48,7 +48,7 @@ namespace Game
         /// </summary>
         static Game()
         {
-            if (Balls == null) Balls = new BallCordArray();
+            if ((object)Balls == null) Balls = new BallCordArray();
             if (Field == null) Field = new FieldArray();
         }
 
@@ -134,6 +134,8 @@ namespace Game
                 int cellY = PABCSystem.PABCSystem.Random(FieldHeightCells - 2) + 1;
                 Balls.NullBasedArray[i - 1].x = Field[cellX].NullBasedArray[cellY + 1].x;
                 Balls.NullBasedArray[i - 1].y = Field[cellX].NullBasedArray[cellY + 1].y;
+                Balls.NullBasedArray[i - 1].OnFieldX = cellX;
+                Balls.NullBasedArray[i - 1].OnFieldY = cellY;
             }
         }
 

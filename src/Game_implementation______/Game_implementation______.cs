@@ -12,7 +12,8 @@ namespace Game_implementation______
 
         /// <summary>
         /// Shows the menu in an 800x600 window; keys go to the KeyDown method of the screen shown,
-        /// and the menu is redrawn after each so its highlight follows.
+        /// and the menu is redrawn after each so its highlight follows. Играть runs the game here,
+        /// on this thread, and then gives the keys back to the menu.
         /// </summary>
         public static void Main()
         {
@@ -27,7 +28,13 @@ namespace Game_implementation______
             {
                 if (Menu.Menu.GameFlag)
                 {
-                    // The game's loop goes here.
+                    Game.Game.Play();
+                    Menu.Menu.GameFlag = false;
+                    GraphABC.GraphABC.OnKeyPress = null;
+                    Menu_implementation______.Menu_implementation______.ResetActiveButton();
+                    Menu.Menu.DrawMenu();
+                    GraphABC.GraphABC.Redraw();
+                    GraphABC.GraphABC.OnKeyDown = KeyDown;
                 }
                 PABCSystem.PABCSystem.Sleep(100);
             }

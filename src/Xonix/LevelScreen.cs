@@ -44,12 +44,16 @@ namespace Xonix
         }
 
         /// <summary>
-        /// Always restarts at one enemy. Tile size is the largest whole pixel count that fits the
-        /// grid into 96% of the viewport, and the grid is centred.
+        /// Always restarts at one enemy, unpaused, with no end countdown and no message. Tile size is
+        /// the largest whole pixel count that fits the grid into 96% of the viewport, and the grid
+        /// is centred.
         /// </summary>
         internal void Reset(int width, int height, int playersCount)
         {
             EnemiesCount = 1;
+            Paused = false;
+            countdown = double.PositiveInfinity;
+            game.HideMessage();
             level = new Level(game, width, height, playersCount, EnemiesCount);
 
             bounds = new Vector2(game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height);
@@ -67,10 +71,10 @@ namespace Xonix
             var delta = (float)gameTime.ElapsedGameTime.TotalMilliseconds * 0.001f;
 
             // Pause input is handled even while paused so the game can be resumed. Everything
-            // after this is skipped while paused.
+            // after this is skipped while paused, and once Escape has left the level.
             HandleGamePause(ks);
 
-            if (Paused) return;
+            if (Paused || !Enabled) return;
 
             foreach (var e in level.Enemies)
                 UpdateEnemy(e, delta);
@@ -140,6 +144,10 @@ namespace Xonix
 
             if (ks.IsKeyDown(Keys.Escape) || gps.Buttons.Start == ButtonState.Pressed)
             {
+                // The level is left unpaused, with no end countdown and no message shown.
+                Paused = false;
+                countdown = double.PositiveInfinity;
+                game.HideMessage();
                 this.Enabled = false;
                 game.EnableMenu();
             }

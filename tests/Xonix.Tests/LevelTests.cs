@@ -109,9 +109,16 @@ namespace Xonix.Tests
             d.Press(Keys.Space);
             Assert.False(d.Screen.Paused);
             Assert.False(d.Message.Visible);
+            d.Press(Keys.Space);
             d.Press(Keys.Escape);
             Assert.Same(d.Menu, d.Game.ActiveComponent);
             Assert.True(d.Menu.Enabled);
+            Assert.False(d.Screen.Paused);
+            Assert.False(d.Message.Visible);
+            // Enter on the still highlighted "1 player game" starts a game that is not paused.
+            d.Press(Keys.Enter);
+            d.Hold(10, Keys.Right);
+            Assert.True(d.Level.Players[0].Position.X > 0.5f);
         }
     }
 }

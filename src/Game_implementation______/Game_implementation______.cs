@@ -49,6 +49,8 @@ namespace Game_implementation______
                 case "Score": Menu.Menu.KeyDownScore(key); break;
                 case "Information": Menu.Menu.KeyDownInformation(key); break;
             }
+            // Once Играть is chosen the menu gets no keys; the game takes them when it has started.
+            if (Menu.Menu.GameFlag) GraphABC.GraphABC.OnKeyDown = null;
             if (Menu.Menu.State == "Menu") Menu.Menu.DrawMenu();
             GraphABC.GraphABC.Redraw();
         }

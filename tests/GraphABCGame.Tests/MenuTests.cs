@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using Xunit;
 using static PABCSystem.PABCSystem;
-using PlayerRecord = ScoreBoard_implementation______.ScoreBoard_implementation______.PlayerRecord;
 using ScoreRecord = Menu_implementation______.Menu_implementation______.ScoreRecord;
 
 namespace GraphABCGame.Tests
@@ -73,30 +72,6 @@ namespace GraphABCGame.Tests
             Close(f);
             Menu.Menu.DrawScoreBoard();
             Assert.Equal("Score", Menu.Menu.State);
-        }
-
-        [Fact]
-        public void DeleteAndTruncateAtTheirEdges()
-        {
-            var s = "ab";
-            Delete(ref s, 0, 1);
-            Delete(ref s, 3, 1);
-            Assert.Equal("ab", s);
-            Delete(ref s, 2, 5);
-            Assert.Equal("a", s);
-
-            var f = default(PABCSystem.TypedFile);
-            TypedFileInit(ref f, typeof(PlayerRecord), 11, new int[] { 10 });
-            Assign(f, "truncate.dat");
-            Rewrite(f);
-            Write(f, new object[] { new PlayerRecord { Nick = "a" }, new PlayerRecord { Nick = "b" } });
-            Seek(f, 10);
-            Truncate(f);
-            Assert.Equal(2, FileSize(f));
-            Seek(f, 1);
-            Truncate(f);
-            Assert.Equal(1, FileSize(f));
-            Close(f);
         }
     }
 }

@@ -44,16 +44,12 @@ namespace Xonix
         }
 
         /// <summary>
-        /// Always restarts at one enemy, unpaused, with no end countdown and no message. Tile size is
-        /// the largest whole pixel count that fits the grid into 96% of the viewport, and the grid
-        /// is centred.
+        /// Always restarts at one enemy. Tile size is the largest whole pixel count that fits the
+        /// grid into 96% of the viewport, and the grid is centred.
         /// </summary>
         internal void Reset(int width, int height, int playersCount)
         {
             EnemiesCount = 1;
-            Paused = false;
-            countdown = double.PositiveInfinity;
-            game.HideMessage();
             level = new Level(game, width, height, playersCount, EnemiesCount);
 
             bounds = new Vector2(game.GraphicsDevice.Viewport.Width, game.GraphicsDevice.Viewport.Height);

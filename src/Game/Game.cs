@@ -108,7 +108,7 @@ namespace Game
             PABCSystem.PABCSystem.Randomize();
             for (int i = 1; i <= 10; i++)
             {
-                var o = PABCSystem.PABCSystem.Random(3);
+                var o = PABCSystem.PABCSystem.Random(4);
                 switch (o)
                 {
                     case 0:

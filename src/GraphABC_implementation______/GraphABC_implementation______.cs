@@ -88,11 +88,13 @@ namespace GraphABC_implementation______
             // Locks on Canvas so drawing code cannot use FormGraphics while it is being swapped.
             System.Threading.Monitor.Enter(Canvas);
             // Smoothing mode and transform are saved and copied onto the new Graphics, otherwise a
-            // resize would reset them.
+            // resize would reset them; the old Graphics and the transform copy are then disposed.
             var t = FormGraphics.SmoothingMode;
             var t2 = FormGraphics.Transform;
+            FormGraphics.Dispose();
             FormGraphics = Graphics.FromHwnd(Canvas.Handle);
             FormGraphics.Transform = t2;
+            t2.Dispose();
             FormGraphics.SmoothingMode = t;
             System.Threading.Monitor.Exit(Canvas);
         }

@@ -184,14 +184,15 @@ namespace Menu
         }
 
         /// <summary>
-        /// Every line of rules.txt is centred in the same 800x400 box, so each line overdraws the
-        /// previous one rather than stacking.
+        /// The lines of rules.txt are joined and centred together in one 800x400 box, one under
+        /// another; a line too wide for the box wraps.
         /// </summary>
         public static void DrawRules()
         {
             var FileRules = default(Text);
             TextFileInit(ref FileRules);
             var s = "";
+            var rules = "";
 
             State = "Rules";
             ClearWindow(Color.Black);
@@ -205,8 +206,9 @@ namespace Menu
             while (!Eof(FileRules))
             {
                 Readln(FileRules, ref s);
-                DrawTextCentered(0, 0, 800, 400, s);
+                rules += (rules == "" ? "" : "\n") + s;
             }
+            DrawTextCentered(0, 0, 800, 400, rules);
 
             Close(FileRules);
         }
@@ -283,15 +285,15 @@ namespace Menu
         }
 
         /// <summary>
-        /// On Enter the menu is redrawn first and active restored afterwards, so the redraw still
-        /// uses active = 6 and no main button is highlighted until the next key press redraws it.
+        /// On Enter active is restored to the screen's own button before the menu is redrawn, so
+        /// that button is highlighted.
         /// </summary>
         public static void KeyDownRules(int key)
         {
             if (key == 13)
             {
-                DrawMenu();
                 active = 2;
+                DrawMenu();
             }
         }
 
@@ -299,8 +301,8 @@ namespace Menu
         {
             if (key == 13)
             {
-                DrawMenu();
                 active = 3;
+                DrawMenu();
             }
         }
 
@@ -308,8 +310,8 @@ namespace Menu
         {
             if (key == 13)
             {
-                DrawMenu();
                 active = 4;
+                DrawMenu();
             }
         }
     }

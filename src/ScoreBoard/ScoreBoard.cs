@@ -33,9 +33,10 @@ namespace ScoreBoard
             Nickname = PABCSystem.PABCSystem.ClipShortString(Nickname, 10);
             PABCSystem.PABCSystem.Assign(f, "Scores.dat");
             PABCSystem.PABCSystem.Assign(nf, "newScores.dat");
-            PABCSystem.PABCSystem.Rewrite(nf);
-            // Reset expects Scores.dat to exist already.
+            // Reset expects Scores.dat to exist already; it is opened before newScores.dat is
+            // made, so a failing Reset leaves no new file open.
             PABCSystem.PABCSystem.Reset(f);
+            PABCSystem.PABCSystem.Rewrite(nf);
             r.Nick = PABCSystem.PABCSystem.ClipShortString(Nickname, 10);
             r.Score = Score;
             PABCSystem.PABCSystem.Seek(f, PABCSystem.PABCSystem.FileSize(f));

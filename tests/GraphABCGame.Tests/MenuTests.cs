@@ -43,6 +43,22 @@ namespace GraphABCGame.Tests
             Assert.Equal(button, Menu.Menu.active);
         }
 
+        [Fact]
+        public void RulesLinesStandOneUnderAnother()
+        {
+            var rules = File.ReadAllText("rules.txt");
+            File.WriteAllText("rules.txt", "A\nB\n");
+            try { Menu.Menu.DrawRules(); }
+            finally { File.WriteAllText("rules.txt", rules); }
+            // The rows of the rules box that hold white text.
+            var bitmap = GraphABC_implementation______.GraphABC_implementation______.BackBitmap;
+            int top = 400, bottom = 0;
+            for (int y = 0; y < 400; y++)
+                for (int x = 350; x < 450; x++)
+                    if (bitmap.GetPixel(x, y).R > 128) { top = Math.Min(top, y); bottom = Math.Max(bottom, y); }
+            Assert.True(bottom - top > GraphABC.GraphABC.TextHeight("A"), $"text rows {top}..{bottom}");
+        }
+
         static PABCSystem.TypedFile OpenScores()
         {
             var f = default(PABCSystem.TypedFile);

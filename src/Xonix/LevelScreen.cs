@@ -151,10 +151,8 @@ namespace Xonix
 
         private void UpdateEnemy(Enemy e, float delta)
         {
-            // The probe step is scaled by screenSizeRatio, but the actual move below is not. On
-            // screens other than the reference size, the bounce test looks a different distance
-            // ahead than the enemy travels.
-            var newPos = e.Position + (delta * e.Speed * screenSizeRatio);
+            // The bounce test looks ahead by the same step as the move below.
+            var newPos = e.Position + (delta * e.Speed);
             var x = (int)newPos.X;
             var y = (int)newPos.Y;
             var xf = newPos.X - x;
@@ -198,12 +196,12 @@ namespace Xonix
 
             if (collisionRandom || collisionSequence) game.PlayCue("click");
 
-            // The position is cut to a whole number before the 0.25 offset. So the four calls hit
-            // points offset from the tile corner, not from the enemy centre.
-            level.ClearTile((int)e.Position.X - 0.25f, (int)e.Position.Y - 0.25f);
-            level.ClearTile((int)e.Position.X + 0.25f, (int)e.Position.Y - 0.25f);
-            level.ClearTile((int)e.Position.X - 0.25f, (int)e.Position.Y + 0.25f);
-            level.ClearTile((int)e.Position.X + 0.25f, (int)e.Position.Y + 0.25f);
+            // The four corners of the enemy's half-tile body, a quarter tile from its centre, so
+            // every tile the body overlaps is cleared.
+            level.ClearTile(e.Position.X - 0.25f, e.Position.Y - 0.25f);
+            level.ClearTile(e.Position.X + 0.25f, e.Position.Y - 0.25f);
+            level.ClearTile(e.Position.X - 0.25f, e.Position.Y + 0.25f);
+            level.ClearTile(e.Position.X + 0.25f, e.Position.Y + 0.25f);
         }
 
         private void UpdatePlayer(Player p, KeyboardState ks, float delta)

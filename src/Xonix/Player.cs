@@ -41,9 +41,8 @@ namespace Xonix
                     this.PlayerKeys = new Keys[] { Keys.Right, Keys.Left, Keys.Down, Keys.Up };
                     break;
                 case 1:
-                    // Player 1 starts at X equal to Width, one tile past the right border column,
-                    // which is Width - 1.
-                    this.Position = new Vector2(level.Width, level.Height / 2 + 0.5f);
+                    // Player 1 starts on the right border column, Width - 1, at the tile centre.
+                    this.Position = new Vector2(level.Width - 0.5f, level.Height / 2 + 0.5f);
                     this.LightColor = new Color(0.6f, 0.6f, 1.0f);
                     this.DarkColor = Color.Blue;
                     ControllerIndex = PlayerIndex.Two;

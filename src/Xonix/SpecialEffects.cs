@@ -127,15 +127,15 @@ namespace Xonix
                 {
                     spriteBatch.Draw(Blank,
                         new Rectangle(
-                            (int)(percentComplete * game.GraphicsDevice.Viewport.Width / 2),  0,
-                            (int)(percentComplete * game.GraphicsDevice.Viewport.Width / 2),
+                            0,  0,
+                            (int)((1 - percentComplete) * game.GraphicsDevice.Viewport.Width),
                             game.GraphicsDevice.Viewport.Height),
                        new Color(0, 0, 0));
 
                     spriteBatch.Draw(Blank,
                         new Rectangle(
-                            game.GraphicsDevice.Viewport.Width - (int)(percentComplete * game.GraphicsDevice.Viewport.Width / 2), 0,
-                            (int)(percentComplete * game.GraphicsDevice.Viewport.Width / 2),
+                            game.GraphicsDevice.Viewport.Width - (int)((1 - percentComplete) * game.GraphicsDevice.Viewport.Width), 0,
+                            (int)((1 - percentComplete) * game.GraphicsDevice.Viewport.Width),
                             game.GraphicsDevice.Viewport.Height),
                        new Color(0, 0, 0));
                 }
@@ -145,15 +145,15 @@ namespace Xonix
                     spriteBatch.Draw(Blank,
                         new Rectangle(
                             0,  0,
-                            (int)((1 - percentComplete) * game.GraphicsDevice.Viewport.Width / 2),
+                            (int)(percentComplete * game.GraphicsDevice.Viewport.Width),
                             game.GraphicsDevice.Viewport.Height),
                        new Color(0, 0, 0));
 
                     spriteBatch.Draw(Blank,
                         new Rectangle(
-                            game.GraphicsDevice.Viewport.Width - (int)((1 - percentComplete) * game.GraphicsDevice.Viewport.Width / 2),
+                            game.GraphicsDevice.Viewport.Width - (int)(percentComplete * game.GraphicsDevice.Viewport.Width),
                             0,
-                            (int)((1 - percentComplete) * game.GraphicsDevice.Viewport.Width / 2),
+                            (int)(percentComplete * game.GraphicsDevice.Viewport.Width),
                             game.GraphicsDevice.Viewport.Height),
                        new Color(0, 0, 0));
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
 using Xunit;
@@ -26,7 +27,32 @@ namespace Xonix.Tests
             var state = typeof(SoundEffect).GetField("_systemState", BindingFlags.NonPublic | BindingFlags.Static);
             state.SetValue(null, Enum.ToObject(state.FieldType, 0));
             Game = new XonixGame();
+            Game.Components.Add(new RowReader(Game, this));
             Game.RunOneFrame();
+        }
+
+        // A row of pixels 100 above the bottom of the last frame, as drawn before it was shown.
+        // Without a window manager the window holds only the screen's bottom-left 800x480.
+        public Color[] BottomRow;
+
+        // Drawn after every other component, it reads that row of the back buffer.
+        sealed class RowReader : DrawableGameComponent
+        {
+            readonly Driver driver;
+
+            public RowReader(Microsoft.Xna.Framework.Game game, Driver driver) : base(game)
+            {
+                this.driver = driver;
+                DrawOrder = int.MaxValue;
+            }
+
+            public override void Draw(GameTime gameTime)
+            {
+                var width = GraphicsDevice.PresentationParameters.BackBufferWidth;
+                driver.BottomRow = new Color[width];
+                GraphicsDevice.GetBackBufferData(new Rectangle(0, GraphicsDevice.PresentationParameters.BackBufferHeight - 100, width, 1),
+                    driver.BottomRow, 0, width);
+            }
         }
 
         public Menu Menu => Game.Components.OfType<Menu>().Single();

@@ -27,6 +27,11 @@ namespace Xonix.Tests
             using var d = Start(1, new Vector2(25.5f, 15.5f));
             Assert.Contains(d.Screen, d.Drawn);
             Assert.DoesNotContain(d.Menu, d.Drawn);
+            // The curtain closes in from both sides, so at its start a free tile left of the middle
+            // still shows; once the bars have met, they draw back to the sides.
+            Assert.Equal(Color.White, d.BottomRow[480]);
+            d.Frames(40);
+            Assert.Equal(Color.White, d.BottomRow[750]);
             d.Hold(20, Keys.Right);
             Assert.Equal(TileState.InConstruction, d.Level.Tiles[2, 10].State);
             d.Hold(90, Keys.Up);
@@ -70,6 +75,12 @@ namespace Xonix.Tests
             d.Frames(200);
             Assert.Equal(1, d.Screen.EnemiesCount);
             Assert.True(d.Level.Players[0].Alive);
+            // An enemy kills through the body it shows: here it overlaps the next column's line.
+            d.Level.Enemies[0].Position = new Vector2(10.9f, 10.5f);
+            d.Level.Enemies[0].Speed = Vector2.Zero;
+            LayLine(d.Level, 11, 0);
+            d.Frames(1);
+            Assert.False(d.Level.Players[0].Alive);
         }
 
         [Fact]
@@ -88,6 +99,8 @@ namespace Xonix.Tests
         public void SecondPlayerSteersWithWasdAndStepOnTheOthersLineKills()
         {
             using var d = Start(2, new Vector2(15.5f, 2.5f));
+            // The second player starts at the centre of a right border tile.
+            Assert.Equal(new Vector2(29.5f, 10.5f), d.Level.Players[1].Position);
             d.Hold(10, Keys.A);
             Assert.Equal(TileState.InConstruction, d.Level.Tiles[28, 10].State);
             Assert.Equal(1, d.Level.Tiles[28, 10].OwnerIndex);

@@ -266,7 +266,7 @@ namespace Xonix
 
             // The border counts as taken, so TakenArea never starts at zero; for 30 by 20 the
             // border alone is 96 of 600 tiles, 0.16.
-            this.TakenArea = takenCount / ((float)Width * (float)Height);
+            this.TakenArea = takenCount / ((float)Width * Height);
         }
     }
 

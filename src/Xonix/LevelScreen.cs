@@ -158,43 +158,43 @@ namespace Xonix
             var xf = newPos.X - x;
             var yf = newPos.Y - y;
 
-            var collisionRandom = false;
-            var collisionSequence = false;
+            var collisionX = false;
+            var collisionY = false;
 
             // If the enemy lands on a blocked tile, both axes reverse.
             if (!level.IsAccessible(x, y))
             {
-                collisionRandom = true;
+                collisionX = true;
                 e.Speed.X = -e.Speed.X;
-                collisionSequence = true;
+                collisionY = true;
                 e.Speed.Y = -e.Speed.Y;
             }
             // Within a quarter tile of a blocked neighbour, the enemy's speed is pointed away from
             // that neighbour. Using Math.Abs keeps it from flipping back and forth across frames.
             if (xf <= 0.25f && !level.IsAccessible(x - 1, y))
             {
-                collisionRandom = true;
+                collisionX = true;
                 e.Speed.X = Math.Abs(e.Speed.X);
             }
             if (xf >= 0.75f && !level.IsAccessible(x + 1, y))
             {
-                collisionRandom = true;
+                collisionX = true;
                 e.Speed.X = -Math.Abs(e.Speed.X);
             }
             if (yf <= 0.25f && !level.IsAccessible(x, y - 1))
             {
-                collisionSequence = true;
+                collisionY = true;
                 e.Speed.Y = Math.Abs(e.Speed.Y);
             }
             if (yf >= 0.75f && !level.IsAccessible(x, y + 1))
             {
-                collisionSequence = true;
+                collisionY = true;
                 e.Speed.Y = -Math.Abs(e.Speed.Y);
             }
 
             e.Position = e.Position + (delta * e.Speed);
 
-            if (collisionRandom || collisionSequence) game.PlayCue("click");
+            if (collisionX || collisionY) game.PlayCue("click");
 
             // The four corners of the enemy's half-tile body, a quarter tile from its centre, so
             // every tile the body overlaps is cleared.
@@ -353,7 +353,7 @@ namespace Xonix
 
         public int DrawOrder
         {
-            // Draws beneath SpecialEffects, which uses 1025.
+            // Draws beneath SpecialEffects, which has the same order and is added later.
             get { return 1; }
         }
 

@@ -120,7 +120,7 @@ namespace Xonix
                 screenCurtain.Milliseconds += gameTime.ElapsedGameTime.Milliseconds;
                 // Runs from 0 to 1 over the animation; halfway the two bars meet and cover the
                 // screen.
-                float percentComplete = (float)screenCurtain.Milliseconds / (float)screenCurtain.TotalMilliseconds;
+                float percentComplete = (float)screenCurtain.Milliseconds / screenCurtain.TotalMilliseconds;
 
                 // If it's the second half of playtime -- the "opening" of the dark curtain.
                 if (screenCurtain.Milliseconds > screenCurtain.TotalMilliseconds / 2)

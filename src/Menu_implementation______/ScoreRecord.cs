@@ -3,7 +3,7 @@ namespace Menu_implementation______
     public partial class Menu_implementation______
     {
         /// <summary>
-        /// One row of Scores.dat, the same record as ScoreBoard's PlayerRecord.
+        /// One row of Scores.dat, read by Menu and written by ScoreBoard.
         /// </summary>
         public struct ScoreRecord
         {

@@ -1,4 +1,4 @@
-using PlayerRecord = ScoreBoard_implementation______.ScoreBoard_implementation______.PlayerRecord;
+using ScoreRecord = Menu_implementation______.Menu_implementation______.ScoreRecord;
 
 namespace ScoreBoard
 {
@@ -17,17 +17,17 @@ namespace ScoreBoard
         {
             PABCSystem.TypedFile f = default(PABCSystem.TypedFile);
             // Records use a 10-character nickname, matching the clip to 10 below.
-            PABCSystem.PABCSystem.TypedFileInit(ref f, typeof(PlayerRecord), 11, new int[] { 10 });
+            PABCSystem.PABCSystem.TypedFileInit(ref f, typeof(ScoreRecord), 11, new int[] { 10 });
             PABCSystem.TypedFile nf = default(PABCSystem.TypedFile);
-            PABCSystem.PABCSystem.TypedFileInit(ref nf, typeof(PlayerRecord), 11, new int[] { 10 });
-            int minp;
+            PABCSystem.PABCSystem.TypedFileInit(ref nf, typeof(ScoreRecord), 11, new int[] { 10 });
+            int bestPos;
             long maxp;
-            PlayerRecord none = default(PlayerRecord);
-            none.dt();
-            PlayerRecord r = default(PlayerRecord);
-            r.dt();
-            PlayerRecord minr = default(PlayerRecord);
-            minr.dt();
+            ScoreRecord none = default(ScoreRecord);
+            none.Init();
+            ScoreRecord r = default(ScoreRecord);
+            r.Init();
+            ScoreRecord best = default(ScoreRecord);
+            best.Init();
             string resnick = "";
             // Longer names are cut to 10 characters so they fit the record.
             Nickname = PABCSystem.PABCSystem.ClipShortString(Nickname, 10);
@@ -51,26 +51,26 @@ namespace ScoreBoard
             {
                 //далее найдём максимальный элемент таблицы, заменим его пустой записью, а удалённый элемент запишем
                 //в новый файл. Повторим такое действие для каждой записи
-                minp = -1;
-                minr.Score = 0;//initializing
+                bestPos = -1;
+                best.Score = 0;//initializing
                 maxp = PABCSystem.PABCSystem.FileSize(f) - 1;
                 for (int pos = 0; pos <= maxp; pos++)
                 {
                     PABCSystem.PABCSystem.Seek(f, pos);
-                    r.dv((PlayerRecord)PABCSystem.PABCSystem.TypedFileRead(f));
+                    r.CopyFrom((ScoreRecord)PABCSystem.PABCSystem.TypedFileRead(f));
                     // With >=, among equal scores the last one in the file is chosen; if every
-                    // slot holds -1, minp stays -1.
-                    if (r.Score >= minr.Score)
+                    // slot holds -1, bestPos stays -1.
+                    if (r.Score >= best.Score)
                     {
-                        minr.Score = r.Score;
+                        best.Score = r.Score;
                         resnick = PABCSystem.PABCSystem.ClipShortString(r.Nick, 10);
-                        minp = pos;//сохранили позицию
+                        bestPos = pos;//сохранили позицию
                     }
                 }
-                PABCSystem.PABCSystem.Seek(f, minp);//а теперь поставим на эту позицию пустую запись
+                PABCSystem.PABCSystem.Seek(f, bestPos);//а теперь поставим на эту позицию пустую запись
                 PABCSystem.PABCSystem.Write(f, new object[] { none });
-                minr.Nick = PABCSystem.PABCSystem.ClipShortString(resnick, 10);
-                PABCSystem.PABCSystem.Write(nf, new object[] { minr });
+                best.Nick = PABCSystem.PABCSystem.ClipShortString(resnick, 10);
+                PABCSystem.PABCSystem.Write(nf, new object[] { best });
             }
             // Keeps only the top 10 records.
             PABCSystem.PABCSystem.Seek(nf, 10);

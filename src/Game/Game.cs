@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Windows.Forms;
 
 namespace Game
 {
@@ -19,8 +20,8 @@ namespace Game
         public const int CellSize = 15;
         public const int FieldY = 80;
         /// <summary>
-        /// Cell states: 1 wall, 2 free field, 3 trail of the player's circuit, 4 captured (colored)
-        /// area.
+        /// Cell states: 1 wall, 2 free field, 3 trail of the player's circuit, 4 area colored from a
+        /// ball while a closed trail is being captured.
         /// </summary>
         public const int FieldS = 2;
         public const int Circuit = 3;
@@ -71,31 +72,31 @@ namespace Game
                 xCell = StartPlayerX;
                 for (i = 0; i <= FieldWidthCells - 1; i++)
                 {
-                    Field[i].NullBasedArray[j + 1].x = xCell + 15;
+                    Field[i].NullBasedArray[j + 1].x = xCell + CellSize;
                     Field[i].NullBasedArray[j + 1].y = yCell;
                     Field[i].NullBasedArray[j + 1].State = FieldS;
-                    xCell += 15;
+                    xCell += CellSize;
                 }
-                yCell += 15;
+                yCell += CellSize;
             }
             // Surrounds the field with a one-cell ring of walls at column -1, column
             // FieldWidthCells and the two border rows, so neighbour checks at the edge always find
             // a wall.
             for (j = -1; j <= FieldHeightCells; j++)
             {
-                Field[-1].NullBasedArray[j + 1].State = 1;
+                Field[-1].NullBasedArray[j + 1].State = Wall;
             }
             for (i = -1; i <= FieldWidthCells; i++)
             {
-                Field[i].NullBasedArray[0].State = 1;
+                Field[i].NullBasedArray[0].State = Wall;
             }
             for (j = -1; j <= FieldHeightCells; j++)
             {
-                Field[FieldWidthCells].NullBasedArray[j + 1].State = 1;
+                Field[FieldWidthCells].NullBasedArray[j + 1].State = Wall;
             }
             for (i = -1; i <= FieldWidthCells; i++)
             {
-                Field[i].NullBasedArray[FieldHeightCells + 1].State = 1;
+                Field[i].NullBasedArray[FieldHeightCells + 1].State = Wall;
             }
         }
 
@@ -106,10 +107,9 @@ namespace Game
         public static void GenerateBallCords()
         {//Тут создаются шары
             PABCSystem.PABCSystem.Randomize();
-            for (int i = 1; i <= 10; i++)
+            for (int i = 1; i <= BallCordArray.UpperIndex; i++)
             {
-                var o = PABCSystem.PABCSystem.Random(4);
-                switch (o)
+                switch (PABCSystem.PABCSystem.Random(4))
                 {
                     case 0:
                         Balls.NullBasedArray[i - 1].Xspeed = plSpeed;
@@ -159,17 +159,17 @@ namespace Game
         }
 
         /// <summary>
-        /// Key codes: W=87, A=65, S=83, D=68, Esc=27.
+        /// W, A, S and D set the direction; Esc asks whether to leave the game.
         /// </summary>
         public static void KeyDownGame(int key)//Передвижение игрока и отключение по esc//
         {
             switch (key)
             {
-                case 87: MoveDirection = 1; break;
-                case 65: MoveDirection = 2; break;
-                case 83: MoveDirection = 3; break;
-                case 68: MoveDirection = 4; break;
-                case 27: escapeFlag = true; break;
+                case (int)Keys.W: MoveDirection = 1; break;
+                case (int)Keys.A: MoveDirection = 2; break;
+                case (int)Keys.S: MoveDirection = 3; break;
+                case (int)Keys.D: MoveDirection = 4; break;
+                case (int)Keys.Escape: escapeFlag = true; break;
             }
         }
 
@@ -184,32 +184,32 @@ namespace Game
 
             // A wall on both one horizontal and one vertical side means a corner, so both speeds
             // flip.
-            if (((Field[bx - 1].NullBasedArray[by + 1].State == 1) && (Field[bx].NullBasedArray[by].State == 1)) ||
-                ((Field[bx + 1].NullBasedArray[by + 1].State == 1) && (Field[bx].NullBasedArray[by + 2].State == 1)) ||
-                ((Field[bx - 1].NullBasedArray[by + 1].State == 1) && (Field[bx].NullBasedArray[by + 2].State == 1)) ||
-                ((Field[bx + 1].NullBasedArray[by + 1].State == 1) && (Field[bx].NullBasedArray[by].State == 1)))
+            if (((Field[bx - 1].NullBasedArray[by + 1].State == Wall) && (Field[bx].NullBasedArray[by].State == Wall)) ||
+                ((Field[bx + 1].NullBasedArray[by + 1].State == Wall) && (Field[bx].NullBasedArray[by + 2].State == Wall)) ||
+                ((Field[bx - 1].NullBasedArray[by + 1].State == Wall) && (Field[bx].NullBasedArray[by + 2].State == Wall)) ||
+                ((Field[bx + 1].NullBasedArray[by + 1].State == Wall) && (Field[bx].NullBasedArray[by].State == Wall)))
             {
                 Balls.NullBasedArray[i - 1].Xspeed = -Balls.NullBasedArray[i - 1].Xspeed;
                 Balls.NullBasedArray[i - 1].Yspeed = -Balls.NullBasedArray[i - 1].Yspeed;
                 return;
             }
 
-            if ((Field[bx].NullBasedArray[by].State == 1) || (Field[bx].NullBasedArray[by + 2].State == 1))
+            if ((Field[bx].NullBasedArray[by].State == Wall) || (Field[bx].NullBasedArray[by + 2].State == Wall))
             {
                 Balls.NullBasedArray[i - 1].Yspeed = -Balls.NullBasedArray[i - 1].Yspeed;
                 return;
             }
-            if ((Field[bx - 1].NullBasedArray[by + 1].State == 1) || (Field[bx + 1].NullBasedArray[by + 1].State == 1))
+            if ((Field[bx - 1].NullBasedArray[by + 1].State == Wall) || (Field[bx + 1].NullBasedArray[by + 1].State == Wall))
             {
                 Balls.NullBasedArray[i - 1].Xspeed = -Balls.NullBasedArray[i - 1].Xspeed;
                 return;
             }
             // Checks only diagonal walls in the direction of travel, so a ball grazing a corner
             // diagonally bounces straight back.
-            if ((Field[bx + 1].NullBasedArray[by + 2].State == 1) && (Balls.NullBasedArray[i - 1].Xspeed > 0) ||
-                (Field[bx - 1].NullBasedArray[by].State == 1) && (Balls.NullBasedArray[i - 1].Xspeed < 0) ||
-                (Field[bx + 1].NullBasedArray[by].State == 1) && (Balls.NullBasedArray[i - 1].Xspeed > 0) && (Balls.NullBasedArray[i - 1].Yspeed < 0) ||
-                (Field[bx - 1].NullBasedArray[by + 2].State == 1) && (Balls.NullBasedArray[i - 1].Xspeed < 0) && (Balls.NullBasedArray[i - 1].Yspeed > 0))
+            if ((Field[bx + 1].NullBasedArray[by + 2].State == Wall) && (Balls.NullBasedArray[i - 1].Xspeed > 0) ||
+                (Field[bx - 1].NullBasedArray[by].State == Wall) && (Balls.NullBasedArray[i - 1].Xspeed < 0) ||
+                (Field[bx + 1].NullBasedArray[by].State == Wall) && (Balls.NullBasedArray[i - 1].Xspeed > 0) && (Balls.NullBasedArray[i - 1].Yspeed < 0) ||
+                (Field[bx - 1].NullBasedArray[by + 2].State == Wall) && (Balls.NullBasedArray[i - 1].Xspeed < 0) && (Balls.NullBasedArray[i - 1].Yspeed > 0))
             {
                 Balls.NullBasedArray[i - 1].Xspeed = -Balls.NullBasedArray[i - 1].Xspeed;
                 Balls.NullBasedArray[i - 1].Yspeed = -Balls.NullBasedArray[i - 1].Yspeed;
@@ -220,7 +220,7 @@ namespace Game
         /// Costs one life, puts the player back at the start, and wipes the unfinished trail back
         /// to free field.
         /// </summary>
-        public static void BallCirucuit()
+        public static void BallCircuit()
         {//как только игрок потерял жизнь сразу сделать смену статуса игрока на неигровых и обнулить MoveDirection
             CircuitFlag = false;
             PlayerX = StartPlayerX;
@@ -237,13 +237,12 @@ namespace Game
         //После смерти игрока вывести счет, получить от пользователя его имя и записать его в таблицу рекордов
         public static void GameOver()
         {
-            bool i = true;
             lossFlag = true;
             GraphABC.GraphABC.SetFontColor(Color.White);
             GraphABC.GraphABC.SetBrushColor(Color.Black);
             GraphABC.GraphABC.SetPenColor(Color.White);
             Name = "";
-            while (lossFlag == i)
+            while (lossFlag)
             {
                 GraphABC.GraphABC.OnKeyPress = InputName;
                 GraphABC.GraphABC.OnKeyDown = DeleteName;
@@ -266,9 +265,9 @@ namespace Game
 
         public static void DeleteName(int key)
         {
-            // 8 is Backspace and removes the last character; 13 is Enter and ends name input.
-            if (key == 8) PABCSystem.PABCSystem.Delete(ref Name, PABCSystem.PABCSystem.Length(Name), 1);
-            if (key == 13)
+            // Backspace removes the last character; Enter ends name input.
+            if (key == (int)Keys.Back) PABCSystem.PABCSystem.Delete(ref Name, PABCSystem.PABCSystem.Length(Name), 1);
+            if (key == (int)Keys.Enter)
             {
                 lossFlag = false;
                 exitFlag = true;
@@ -281,9 +280,9 @@ namespace Game
         /// </summary>
         public static void Coloring(int x, int y)//Окрашивает область при замыкании - рекурсивная//
         {
-            if ((Field[x].NullBasedArray[y + 1].State == 4) || (Field[x].NullBasedArray[y + 1].State == 1) || (Field[x].NullBasedArray[y + 1].State == 3))
+            if ((Field[x].NullBasedArray[y + 1].State == BallArea) || (Field[x].NullBasedArray[y + 1].State == Wall) || (Field[x].NullBasedArray[y + 1].State == Circuit))
                 return;
-            Field[x].NullBasedArray[y + 1].State = 4;
+            Field[x].NullBasedArray[y + 1].State = BallArea;
             Coloring(x + 1, y);
             Coloring(x - 1, y);
             Coloring(x, y + 1);
@@ -298,21 +297,20 @@ namespace Game
             GraphABC.GraphABC.DrawRectangle(510, 484, 750, 576);
             GraphABC.GraphABC.DrawTextCentered(510, 484, 750, 576, "Выйти? Y/N");
             GraphABC.GraphABC.Redraw();
-            // Blocks until Escape clears escapeFlag: Y (89) also sets exitFlag, N (78) just
-            // resumes.
+            // Blocks until Escape clears escapeFlag: Y also sets exitFlag, N just resumes.
             while (escapeFlag)
                 GraphABC.GraphABC.OnKeyDown = Escape;
         }
 
         public static void Escape(int key)
         {
-            if (key == 89)
+            if (key == (int)Keys.Y)
             {
                 exitFlag = true;
                 MoveDirection = 0;
                 escapeFlag = false;
             }
-            if (key == 78) escapeFlag = false;
+            if (key == (int)Keys.N) escapeFlag = false;
         }
 
         public static void DrawField()//всё равно это процедура на Graph, но вне этой архитектуры//

@@ -112,7 +112,7 @@ namespace Game
                 Balls.NullBasedArray[k - 1].OnFieldX = (Balls.NullBasedArray[k - 1].x - FieldX) / CellSize;
                 Balls.NullBasedArray[k - 1].OnFieldY = (Balls.NullBasedArray[k - 1].y - FieldY) / CellSize;
                 if (Field[Balls.NullBasedArray[k - 1].OnFieldX].NullBasedArray[Balls.NullBasedArray[k - 1].OnFieldY + 1].State == Circuit)
-                    BallCirucuit();
+                    BallCircuit();
             }
         }
     }

@@ -4,6 +4,7 @@ using Game;
 using static GraphABC.GraphABC;
 using static PABCSystem.PABCSystem;
 using Color = System.Drawing.Color;
+using Keys = System.Windows.Forms.Keys;
 using ScoreRecord = Menu_implementation______.Menu_implementation______.ScoreRecord;
 
 namespace Menu_implementation______
@@ -125,22 +126,19 @@ namespace Menu
         /// </summary>
         public static void KeyDownMenu(int key)
         {
-            // S
-            if (key == 83)
+            if (key == (int)Keys.S)
                 if (active == 5)
                     active = 1;
                 else
                     active++;
 
-            // W
-            if (key == 87)
+            if (key == (int)Keys.W)
                 if (active == 1)
                     active = 5;
                 else
                     active--;
 
-            // Enter
-            if (key == 13)
+            if (key == (int)Keys.Enter)
             {
 
                 switch (active)
@@ -214,8 +212,8 @@ namespace Menu
         }
 
         /// <summary>
-        /// Reads every ScoreRecord in Scores.dat and lists them one row per record: row j sits at y
-        /// = 65 + 35*(j-1), e.g. the third record at y = 135. Rows are not limited in number, so a
+        /// Reads every ScoreRecord in Scores.dat and lists them one row per record: rank n sits at y
+        /// = 65 + 35*(n-1), e.g. the third record at y = 135. Rows are not limited in number, so a
         /// long file runs past the window and under the back button.
         /// </summary>
         public static void DrawScoreBoard()
@@ -237,16 +235,16 @@ namespace Menu
             Assign(FileScores, "Scores.dat");
             Reset(FileScores);
 
-            var i = 65;
-            var j = 1;
+            var y = 65;
+            var rank = 1;
             while (!Eof(FileScores))
             {
                 sc.CopyFrom((ScoreRecord)TypedFileRead(FileScores));
-                TextOut(295, i, IntToStr(j) + ". ");
-                TextOut(NickColumnX, i, sc.Nick);
-                TextOut(485, i, IntToStr(sc.Score));
-                i += 35;
-                j += 1;
+                TextOut(295, y, IntToStr(rank) + ". ");
+                TextOut(NickColumnX, y, sc.Nick);
+                TextOut(485, y, IntToStr(sc.Score));
+                y += 35;
+                rank += 1;
             }
 
             Close(FileScores);
@@ -290,7 +288,7 @@ namespace Menu
         /// </summary>
         public static void KeyDownRules(int key)
         {
-            if (key == 13)
+            if (key == (int)Keys.Enter)
             {
                 active = 2;
                 DrawMenu();
@@ -299,7 +297,7 @@ namespace Menu
 
         public static void KeyDownScore(int key)
         {
-            if (key == 13)
+            if (key == (int)Keys.Enter)
             {
                 active = 3;
                 DrawMenu();
@@ -308,7 +306,7 @@ namespace Menu
 
         public static void KeyDownInformation(int key)
         {
-            if (key == 13)
+            if (key == (int)Keys.Enter)
             {
                 active = 4;
                 DrawMenu();

@@ -89,13 +89,13 @@ namespace GraphABC_implementation______
             System.Threading.Monitor.Enter(Canvas);
             // Smoothing mode and transform are saved and copied onto the new Graphics, otherwise a
             // resize would reset them; the old Graphics and the transform copy are then disposed.
-            var t = FormGraphics.SmoothingMode;
-            var t2 = FormGraphics.Transform;
+            var smoothingMode = FormGraphics.SmoothingMode;
+            var transform = FormGraphics.Transform;
             FormGraphics.Dispose();
             FormGraphics = Graphics.FromHwnd(Canvas.Handle);
-            FormGraphics.Transform = t2;
-            t2.Dispose();
-            FormGraphics.SmoothingMode = t;
+            FormGraphics.Transform = transform;
+            transform.Dispose();
+            FormGraphics.SmoothingMode = smoothingMode;
             System.Threading.Monitor.Exit(Canvas);
         }
 
